@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class Bala : MonoBehaviour
+{
+    private Vector3 starPos;
+    public float speed = 100.0f;
+    private float dist = 1000.0f;
+    // Use this for initialization
+    void Start()
+    {
+        starPos = transform.position;
+    }
+
+    void FixedUpdate()
+    {
+        // Moves along local up at speed units per second, and is removed once it is dist (1000)
+        // from where it spawned.
+        transform.position += transform.up * speed * Time.deltaTime;
+        if (Vector3.Distance (starPos, transform.position) >= dist)
+        {
+            Destroy(gameObject);
+        }
+    }
+
+    void OnCollisionEnter(Collision other)
+    {
+            Destroy(gameObject);
+    }
+
+    void OnTriggerEnter(Collider other)
+    {
+        // Only triggers on layer 14 remove the bullet. Solid colliders always do.
+        if (other.gameObject.layer == 14)
+        {
+            Destroy(gameObject);
+        }
+    }
+}
