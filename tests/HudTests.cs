@@ -57,17 +57,16 @@ public class HudTests
         Vector3 ret = cam.WorldToScreenPoint(GameObject.FindWithTag("Ret1B").transform.position);
         Assert.Equal(ret.x + 50f, reticles.text1B.transform.position.x, 2);
 
+        Vector3 camAt = cam.transform.localPosition;
+        Play.Run("0 Horizontal1 1\n0.5 Horizontal1 0");
+        Assert.True(cam.transform.localPosition.x - camAt.x > 1f);
+
         Transform arrow = Assert.Single(Object.FindObjectsOfType<Indicador3>()).transform;
-        Play.Seconds(0.5f);
         Vector3 toEnemy = two.transform.position - arrow.position;
         Assert.True(Vector3.Angle(arrow.forward, toEnemy) < 5f);
         float distance = Vector3.Distance(one.transform.position, two.transform.position);
         string label = GameObject.FindWithTag("DisTxt1").GetComponent<Text>().text;
         Assert.EndsWith("m", label);
         Assert.InRange(float.Parse(label.TrimEnd('m')), distance - 3f, distance + 3f);
-
-        Vector3 camAt = cam.transform.localPosition;
-        Play.Run("0 Horizontal1 1\n0.5 Horizontal1 0");
-        Assert.True(cam.transform.localPosition.x - camAt.x > 1f);
     }
 }

@@ -28,8 +28,7 @@ static class Play
     {
         Menu();
         Run("0 click P1 Ship " + ship1 + "\n0 click P2 Ship " + ship2 + "\n0.1 click Play");
-        while (!Master.gameStartedReal)
-            Host.Step();
+        Until(() => Master.gameStartedReal, 20f);
     }
 
     // Runs an input script whose times count from now, until its last line.
