@@ -26,13 +26,7 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public override bool Equals(object other) { return ReferenceEquals(this, other); }
         public override int GetHashCode() { return id; }
-        public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            GameObject source = original as GameObject ?? (original as Component).gameObject;
-            return Engine.Clone(source, source.transform.position, source.transform.rotation, null, original);
-        }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return Instantiate(original, position, rotation, null);
@@ -47,13 +41,11 @@ namespace UnityEngine
         public static void Destroy(Object obj)
         {
             GameObject go = obj as GameObject;
-            if (go != null && !go.dying)
+            if (!go.dying)
             {
                 go.dying = true;
                 Engine.pendingDestroy.Add(go);
             }
-            if (obj is Component c && !(c is Transform))
-                c.gameObject.components.Remove(c);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -82,7 +74,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -223,9 +214,8 @@ namespace UnityEngine
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
-        public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+        public Transform parent { get { return parentTransform; } }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
@@ -250,10 +240,9 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers) { localRotation = localRot * Quaternion.Euler(eulers); }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
-        public void LookAt(Transform target) { LookAt(target.position); }
-        public void LookAt(Vector3 worldPosition)
+        public void LookAt(Transform target)
         {
-            Vector3 dir = worldPosition - position;
+            Vector3 dir = target.position - position;
             if (dir.sqrMagnitude > 0f)
                 rotation = Quaternion.LookRotation(dir, Vector3.up);
         }
