@@ -225,18 +225,15 @@ public static class Game
         menu.playPressed = Snapshot("PlayPressed");
         for (int player = 1; player <= 2; player++)
             for (int n = 1; n <= 4; n++)
-            {
-                ShipSelectionButton ship = Child(canvas, "P" + player + " Ship " + n, Vector3.zero).AddComponent<ShipSelectionButton>();
-                ship.gameObject.AddComponent<Button>();
-                ship.player = player;
-                ship.ship = true;
-                ship.shipNumber = n;
-                ShipSelectionButton skin = Child(canvas, "P" + player + " Skin " + n, Vector3.zero).AddComponent<ShipSelectionButton>();
-                skin.gameObject.AddComponent<Button>();
-                skin.player = player;
-                skin.skin = true;
-                skin.skinNumber = n;
-            }
+                foreach (bool ship in new[] { true, false })
+                {
+                    ShipSelectionButton button = Child(canvas, "P" + player + (ship ? " Ship " : " Skin ") + n, Vector3.zero).AddComponent<ShipSelectionButton>();
+                    button.gameObject.AddComponent<Button>();
+                    button.player = player;
+                    button.ship = ship;
+                    button.skin = !ship;
+                    button.shipNumber = button.skinNumber = n;
+                }
 
         GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
         camera.AddComponent<Camera>();

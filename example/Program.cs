@@ -73,13 +73,13 @@ public static class Program
         }
         string shown = string.Join(" ", new[] { "CR", "C3", "C2", "C1" }.Select(n => GameObject.Find(n).GetComponent<Text>()).Where(t => t.enabled).Select(t => t.text));
         string line = head + "Space | started " + gameMaster.gameStartedReal + " | countdown \"" + shown + "\"";
+        Reticles reticles = GameObject.Find("Canvas").GetComponent<Reticles>();
         for (int player = 1; player <= 2; player++)
         {
             MonoBehaviour ship = Ship(player);
             if (ship == null)
                 continue;
             Dictionary<string, float> bars = Bars(ship);
-            Reticles reticles = GameObject.Find("Canvas").GetComponent<Reticles>();
             line += string.Format(CultureInfo.InvariantCulture, " | P{0} type {1} at {2} speed {3:F1} bars special {4:F0} bullets {5:F0} hp {6:F0} speed {7:F0} marker {8} dist \"{9}\" warnings {10}",
                 player, Array.IndexOf(Game.ShipTypes, ship.GetType()) + 1, ship.transform.position, (float)((dynamic)ship).speed,
                 Bar(bars, "special"), Bar(bars, "bullets"), Bar(bars, "hp"), Bar(bars, "speed"),
