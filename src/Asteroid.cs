@@ -32,7 +32,7 @@ public class Asteroid : MonoBehaviour
         hp = maxHP;
         
         if (rotate)
-        transform.rotation = new Quaternion(Random.Range(0f, 360f), Random.Range(0f, 360f), Random.Range(0f, 360f), Random.Range(0f, 360f));
+        transform.rotation = Quaternion.Euler(Random.Range(0f, 360f), Random.Range(0f, 360f), Random.Range(0f, 360f));
     }
 
     void FixedUpdate()

@@ -103,7 +103,7 @@ public class GameMaster : MonoBehaviour
         ftLength = firstTransitionClip.length;
     }
 
-    void FixedUpdate()
+    void Update()
     {
         if (Input.GetButtonDown("Invert1") && canInvert1)
         {

@@ -33,6 +33,7 @@ public class MapGen : MonoBehaviour
             if ((posOffset < (mapRadius / 9)) && (posOffset > -(mapRadius / 9)))
             {
                 posOffset = posOffset * 3 + (mapRadius/18);
+                spawnPosition = transform.position + (transform.forward * posOffset);
 
                 if (Random.Range(0f,1f)>0.75f)
                 {

@@ -34,6 +34,7 @@ public class PlayerShip : MonoBehaviour
 
     //Attack
     public GameObject bulletPrefab;
+    int bulletLayer;
     public Transform[] guns;
     int bullets;
 
@@ -55,6 +56,7 @@ public class PlayerShip : MonoBehaviour
     [SerializeField]
     float specialCount = 0;
     public bool specialUsed = false;
+    bool altfirePressed;
     bool ignoreMaxSpeed = false;
 
     //Interface
@@ -143,9 +145,8 @@ public class PlayerShip : MonoBehaviour
             aimTarget1.gameObject.tag = "Ret1B";
             aimTarget2.gameObject.tag = "Ret1C";
             aimTarget3.gameObject.tag = "Ret1D";
-            // Sets the layer on the shared prefab asset itself, so every bullet spawned from it
-            // later inherits this player's bullet layer.
-            bulletPrefab.gameObject.layer = LayerMask.NameToLayer("Bullet1");
+            // Every bullet this ship spawns later takes this player's bullet layer.
+            bulletLayer = LayerMask.NameToLayer("Bullet1");
             aimCam.gameObject.tag = "Cam1";
         }
         if (playerIndex == 2)
@@ -156,7 +157,7 @@ public class PlayerShip : MonoBehaviour
             aimTarget1.gameObject.tag = "Ret2B";
             aimTarget2.gameObject.tag = "Ret2C";
             aimTarget3.gameObject.tag = "Ret2D";
-            bulletPrefab.gameObject.layer = LayerMask.NameToLayer("Bullet2");
+            bulletLayer = LayerMask.NameToLayer("Bullet2");
             // Player 2's camera takes the bottom half of the screen; player 1 keeps the full rect
             // as set in the scene.
             aimCam.rect = new Rect(0, 0, 1, 0.5f);
@@ -164,6 +165,12 @@ public class PlayerShip : MonoBehaviour
         }
 
         bullets = magazine;
+    }
+
+    // A button press lasts one frame, which may run no physics step, so it is kept for FixedUpdate.
+    void Update()
+    {
+        altfirePressed |= Input.GetButtonDown("Altfire" + playerIndex);
     }
 
     void FixedUpdate()
@@ -309,7 +316,7 @@ public class PlayerShip : MonoBehaviour
             }
             // Needs a full meter and no active special; charging stops until EndSpecial restores
             // the rate.
-            if (Input.GetButtonDown("Altfire" + playerIndex) && specialCount >= maxSpecial && !specialUsed)
+            if (altfirePressed && specialCount >= maxSpecial && !specialUsed)
             {
                 specialUsed = true;
                 currentSpecialIncrease = 0;
@@ -317,6 +324,7 @@ public class PlayerShip : MonoBehaviour
                 StartCoroutine(CircleFX2());
                 StartCoroutine(EndSpecial());
             }
+            altfirePressed = false;
             if (specialUsed)
             {
                 // Called every step while active, so overlapping two-second smoke coroutines keep
@@ -590,7 +598,7 @@ public class PlayerShip : MonoBehaviour
     {
         for (int g = 0; g < guns.Length; g++)
         {
-            Instantiate(bulletPrefab, guns[g].position, guns[g].rotation);
+            Instantiate(bulletPrefab, guns[g].position, guns[g].rotation).layer = bulletLayer;
         }
         bullets -= 1;
 

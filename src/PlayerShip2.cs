@@ -44,6 +44,7 @@ public class PlayerShip2 : MonoBehaviour
 
     //Shooting
     public GameObject bulletPrefab;
+    int bulletLayer;
     public Transform[] guns;
     float shootCD = 0.08f;
     bool canShoot = true;
@@ -88,6 +89,7 @@ public class PlayerShip2 : MonoBehaviour
     float specialMaxSpeed = 150f;
     float specialSpeedIncrease = 50f;
     [SerializeField] bool specialUsed = false;
+    bool altfirePressed;
     float oriMaxSpeed;
     public Transform[] boosters2;
     public GameObject laserPrefab;
@@ -137,8 +139,7 @@ public class PlayerShip2 : MonoBehaviour
         health = maxHealth; 
 
         // These tags and layers are what other scripts and collisions use to tell the ships apart;
-        // the prefab layers are changed on the prefab assets, so every bullet spawned afterwards
-        // carries them.
+        // every bullet and laser spawned afterwards takes this player's bullet layer.
         if (playerIndex == 1)
         {
             gameObject.layer = LayerMask.NameToLayer("Player1");
@@ -149,8 +150,7 @@ public class PlayerShip2 : MonoBehaviour
             aimTarget2.gameObject.tag = "Ret1C";
             aimTarget3.gameObject.tag = "Ret1D";
 
-            bulletPrefab.gameObject.layer = LayerMask.NameToLayer("Bullet1");
-            laserPrefab.gameObject.layer = LayerMask.NameToLayer("Bullet1");
+            bulletLayer = LayerMask.NameToLayer("Bullet1");
 
             aimCam.gameObject.tag = "Cam1";
         }
@@ -164,8 +164,7 @@ public class PlayerShip2 : MonoBehaviour
             aimTarget2.gameObject.tag = "Ret2C";
             aimTarget3.gameObject.tag = "Ret2D";
 
-            bulletPrefab.gameObject.layer = LayerMask.NameToLayer("Bullet2");
-            laserPrefab.gameObject.layer = LayerMask.NameToLayer("Bullet2");
+            bulletLayer = LayerMask.NameToLayer("Bullet2");
 
             // Player 2 renders to the bottom half of the screen; player 1's camera keeps its
             // Inspector rect.
@@ -175,6 +174,12 @@ public class PlayerShip2 : MonoBehaviour
 
         bullets = magazine;
 
+    }
+
+    // A button press lasts one frame, which may run no physics step, so it is kept for FixedUpdate.
+    void Update()
+    {
+        altfirePressed |= Input.GetButtonDown("Altfire" + playerIndex);
     }
 
     void FixedUpdate()
@@ -317,7 +322,7 @@ public class PlayerShip2 : MonoBehaviour
             }
 
             // Needs a full bar; charging stops until EndSpecial restores the rate.
-            if (Input.GetButtonDown("Altfire" + playerIndex) && specialCount >= maxSpecial && !specialUsed)
+            if (altfirePressed && specialCount >= maxSpecial && !specialUsed)
             {
                 specialUsed = true;
                 currentSpecialIncrease = 0;
@@ -326,6 +331,7 @@ public class PlayerShip2 : MonoBehaviour
                 StartCoroutine(CircleFX2());
                 StartCoroutine(EndSpecial());
             }
+            altfirePressed = false;
 
             //000 Movement Commands
             //Fly commands
@@ -509,9 +515,8 @@ public class PlayerShip2 : MonoBehaviour
 
             if (playerIndex == 1)
             {
-                // Contact with the other ship's layer costs 2 and starts the 2 s collide cooldown,
-                // but only canGetDamaged gates entry here.
-                if (other.gameObject.layer == 9)
+                // Contact with the other ship's layer costs 2 and starts the 2 s collide cooldown.
+                if (other.gameObject.layer == 9 && canCollide)
                 {
                     canCollide = false;
                     StartCoroutine(Collided(2));
@@ -524,7 +529,7 @@ public class PlayerShip2 : MonoBehaviour
             }
             if (playerIndex == 2)
             {
-                if (other.gameObject.layer == 8)
+                if (other.gameObject.layer == 8 && canCollide)
                 {
                     canCollide = false;
                     StartCoroutine(Collided(2));
@@ -603,7 +608,7 @@ public class PlayerShip2 : MonoBehaviour
     {
         for (int file = 0; file < guns.Length; file++)
         {
-            Instantiate(bulletPrefab, guns[file].position, guns[file].rotation);
+            Instantiate(bulletPrefab, guns[file].position, guns[file].rotation).layer = bulletLayer;
         }
         // One trigger pull spawns a bullet from every gun but uses one round; the next shot waits
         // 0.08 s.
@@ -614,7 +619,7 @@ public class PlayerShip2 : MonoBehaviour
 
     IEnumerator SpecialShoot()
     {
-        Instantiate(laserPrefab, lasergun.position, lasergun.rotation);
+        Instantiate(laserPrefab, lasergun.position, lasergun.rotation).layer = bulletLayer;
         // This delay is shorter than a physics step, so in practice a laser spawns about once per
         // step while the special is active.
         yield return new WaitForSeconds(.005f);

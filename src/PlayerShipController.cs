@@ -36,6 +36,7 @@ public class PlayerShipController : MonoBehaviour
 	public Transform circleBoost;
 	public Transform circleBoost2;
 	public GameObject bulletPrefab;
+	private int bulletLayer;
 	public Transform[] guns;
 	private int bullets;
 	private int health;
@@ -44,6 +45,7 @@ public class PlayerShipController : MonoBehaviour
 	private float specialCount;
 	[SerializeField]
 	private bool specialUsed;
+	private bool altfirePressed;
 	private float oriMaxSpeed;
 	public Transform[] boosters2;
 	private bool ignoreMaxSpeed;
@@ -103,9 +105,8 @@ public class PlayerShipController : MonoBehaviour
 			aimTarget1.gameObject.tag = "Ret1B";
 			aimTarget2.gameObject.tag = "Ret1C";
 			aimTarget3.gameObject.tag = "Ret1D";
-			// This changes the layer on the shared prefab, so every bullet this ship instantiates
-			// later inherits the Bullet1 layer.
-			bulletPrefab.gameObject.layer = LayerMask.NameToLayer("Bullet1");
+			// Every bullet this ship instantiates later takes the Bullet1 layer.
+			bulletLayer = LayerMask.NameToLayer("Bullet1");
 			aimCam.gameObject.tag = "Cam1";
 		}
 		if (playerIndex == 2)
@@ -116,7 +117,7 @@ public class PlayerShipController : MonoBehaviour
 			aimTarget1.gameObject.tag = "Ret2B";
 			aimTarget2.gameObject.tag = "Ret2C";
 			aimTarget3.gameObject.tag = "Ret2D";
-			bulletPrefab.gameObject.layer = LayerMask.NameToLayer("Bullet2");
+			bulletLayer = LayerMask.NameToLayer("Bullet2");
 			// Player 2's camera takes the bottom half of the screen (y 0 to 0.5), which is why its
 			// HUD is drawn near Screen.height.
 			aimCam.rect = new Rect(0, 0, 1, 0.5f);
@@ -185,6 +186,12 @@ public class PlayerShipController : MonoBehaviour
 	private float ringSpeedIncrease = 70f;	// Quanta velocitat guanya el personatge al passar per un "anell" que guanya velocitat
 
 	private Vector3 velocity = new Vector3(0, 0, 0);	// Vector 3 d'impuls que aplica el personatge al seu Rigidbody component
+
+	// A button press lasts one frame, which may run no physics step, so it is kept for FixedUpdate.
+	void Update()
+	{
+		altfirePressed |= Input.GetButtonDown("Altfire" + playerIndex);
+	}
 
 	// Funció FixedUpdate() -> Cada Fixed Update
 	void FixedUpdate()
@@ -346,7 +353,7 @@ public class PlayerShipController : MonoBehaviour
 				specialToUse = specialTex;
 			}
 			// Si el personatge prem el botó d'especial i té carregada la barra i no s'està fent servir l'especial
-			if (Input.GetButtonDown("Altfire" + playerIndex) && specialCount >= maxSpecial && specialUsed == false)
+			if (altfirePressed && specialCount >= maxSpecial && specialUsed == false)
 			{
 				specialUsed = true;
 				currentSpecialIncrease = 0;		// La barra deixa de carregar
@@ -358,6 +365,7 @@ public class PlayerShipController : MonoBehaviour
 				StartCoroutine(CircleFX2());	// Efecte d'animació
 				StartCoroutine(EndSpecial());	// Al cap d'un temps específic el poder s'acaba i el personatge torna als seus valors normals
 			}
+			altfirePressed = false;
 
 			// Funció que fa que el personatge vagi cap endavant
 			if (Input.GetAxis("Fly" + playerIndex) != 0)
@@ -558,7 +566,7 @@ public class PlayerShipController : MonoBehaviour
 	        {
 	            // Each player reacts only to the rival's layers (9 and 11 for player 1, 8 and 10
 	            // for player 2), so its own ship and bullets never hurt it.
-	            if (other.gameObject.layer == 9)
+	            if (other.gameObject.layer == 9 && canCollide)
 	            {
 
 	                canCollide = false;
@@ -572,7 +580,7 @@ public class PlayerShipController : MonoBehaviour
 	        }
 	        if (playerIndex == 2)
 	        {
-	            if (other.gameObject.layer == 8)
+	            if (other.gameObject.layer == 8 && canCollide)
 	            {
 	                canCollide = false;
 	                StartCoroutine(Collided(2));
@@ -664,7 +672,7 @@ public class PlayerShipController : MonoBehaviour
 		// One bullet per gun is spawned, but a volley costs a single round from the magazine.
 		for (int i = 0; i < guns.Length; i++)
 		{
-			Instantiate(bulletPrefab, guns[i].position, guns[i].rotation);
+			Instantiate(bulletPrefab, guns[i].position, guns[i].rotation).layer = bulletLayer;
 		}
 		bullets -= 1;
 		yield return new WaitForSeconds(shootCD);

@@ -74,6 +74,7 @@ public class ShipController : MonoBehaviour
 
 	// Disparos:
 	public GameObject bulletPrefab;
+	private int bulletLayer;
 	public Transform[] guns;
 	private float shootCD = 0.05f;	// delay entre disparos
 	private bool canShoot = true;
@@ -118,6 +119,7 @@ public class ShipController : MonoBehaviour
 	private float currentSpecialIncrease = 5f;
 	[SerializeField]
 	private bool specialUsed;
+	private bool altfirePressed;
 	private float specialTime = 0.2f;
 	private float warpDistance = 180f;
 	[SerializeField]
@@ -151,9 +153,7 @@ public class ShipController : MonoBehaviour
 	public float debugV;
 
 	/// <summary>
-	/// Start changes layers and tags on the shared bulletPrefab asset as well as the instance.
-	/// Because of that, which bullet layer a ship's shots get depends on the order in which the two
-	/// ships run Start.
+	/// Start sets this ship's layers and tags, and the layer that each bullet it shoots takes.
 	/// </summary>
 	void Start()
 	{
@@ -189,7 +189,7 @@ public class ShipController : MonoBehaviour
 			aimTarget1.gameObject.tag = "Ret1B";
 			aimTarget2.gameObject.tag = "Ret1C";
 			aimTarget3.gameObject.tag = "Ret1D";
-			bulletPrefab.gameObject.layer = LayerMask.NameToLayer ("Bullet1");
+			bulletLayer = LayerMask.NameToLayer ("Bullet1");
 			aimCam.gameObject.tag = "Cam1";
 		}
 		if (playerIndex == 2) 
@@ -200,7 +200,7 @@ public class ShipController : MonoBehaviour
 			aimTarget1.gameObject.tag = "Ret2B";
 			aimTarget2.gameObject.tag = "Ret2C";
 			aimTarget3.gameObject.tag = "Ret2D";
-			bulletPrefab.gameObject.layer = LayerMask.NameToLayer ("Bullet2");
+			bulletLayer = LayerMask.NameToLayer ("Bullet2");
 			// Player 2 renders to the bottom half of the screen. Player 1 keeps the camera's own
 			// rect.
 			aimCam.rect = new Rect(0.0f, 0.0f, 1f, 0.5f);
@@ -208,6 +208,11 @@ public class ShipController : MonoBehaviour
 		}
 
 		bullets = magazine;
+	}
+	// A button press lasts one frame, which may run no physics step, so it is kept for FixedUpdate.
+	void Update()
+	{
+		altfirePressed |= Input.GetButtonDown("Altfire" + playerIndex);
 	}
 	void FixedUpdate()
 	{
@@ -351,7 +356,7 @@ public class ShipController : MonoBehaviour
 			}
 			// The warp moves the ship 180 units straight ahead at once, ignoring collisions, and
 			// spends 40 of the special bar.
-			if (Input.GetButtonDown("Altfire" + playerIndex) && specialCount >= maxSpecial/2 && !specialUsed)
+			if (altfirePressed && specialCount >= maxSpecial/2 && !specialUsed)
 			{
 				specialUsed = true;
 				currentSpecialIncrease = 0f;
@@ -361,6 +366,7 @@ public class ShipController : MonoBehaviour
 				StartCoroutine(EndSpecial());
 				aberration = true;
 			}
+			altfirePressed = false;
 
 
 
@@ -562,9 +568,8 @@ public class ShipController : MonoBehaviour
 			// Bala player opuesto:
 			if (playerIndex == 1)
 			{
-				// Hitting the other ship's body layer costs 2 health and sets canCollide. Nothing
-				// here ever reads canCollide, so repeated contact is not throttled by it.
-				if (other.gameObject.layer == 9)
+				// Hitting the other ship's body layer costs 2 health, then none for collideCD.
+				if (other.gameObject.layer == 9 && canCollide)
 				{
 					canCollide = false;
 					StartCoroutine(Collided(2));
@@ -577,7 +582,7 @@ public class ShipController : MonoBehaviour
 			}
 			if (playerIndex == 2)
 			{
-				if (other.gameObject.layer == 8)
+				if (other.gameObject.layer == 8 && canCollide)
 				{
 					canCollide = false;
 					StartCoroutine(Collided(2));
@@ -655,7 +660,7 @@ public class ShipController : MonoBehaviour
 	{
 		for (int i = 0; i < guns.Length; i++)
 		{
-			Instantiate(bulletPrefab, guns[i].position, guns[i].rotation);
+			Instantiate(bulletPrefab, guns[i].position, guns[i].rotation).layer = bulletLayer;
 		}
 		bullets -= 1;
 

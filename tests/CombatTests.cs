@@ -45,6 +45,25 @@ public class CombatTests
         Assert.Equal(37f * 17f, Play.Bar(1, "bullets"));
     }
 
+    // Two ships whose prefabs share one bullet prefab still shoot on their own bullet layers.
+    [Theory]
+    [InlineData(1)]
+    [InlineData(2)]
+    [InlineData(3)]
+    [InlineData(4)]
+    public void SharedBulletPrefabKeepsEachPlayersLayer(int type)
+    {
+        Play.Menu();
+        dynamic[] skins = Play.Master.ships[type - 1].Select(p => (dynamic)p.GetComponent(Game.ShipTypes[type - 1])).ToArray();
+        skins[2].bulletPrefab = skins[0].bulletPrefab;
+        Play.Run("0 click P1 Ship " + type + "\n0 click P2 Ship " + type + "\n0.1 click Play");
+        Play.Until(() => Play.Master.gameStartedReal, 20f);
+        Transform one = Play.Ship(1).transform, two = Play.Ship(2).transform;
+        Play.Run("0 Shoot1 1\n0 Shoot2 1\n0.02 Shoot1 0\n0.02 Shoot2 0");
+        Assert.Equal(4, Bullets().Length);
+        Assert.All(Bullets(), b => Assert.Equal(Vector3.Distance(b.transform.position, one.position) < Vector3.Distance(b.transform.position, two.position) ? 10 : 11, b.gameObject.layer));
+    }
+
     // Job 11: P1 shoots P2 down; P1's number goes to whoWon and the menu comes back with one
     // GameMaster, naming the winner.
     [Fact]
@@ -116,6 +135,22 @@ public class CombatTests
         Play.Find("MapCenter").transform.position = ship.position + ship.forward * 60f;
         Play.Seconds(1.5f);
         Assert.Equal("Winner: P1!", Play.MainMenu.winnerTxt.text);
+    }
+
+    // Ramming again within collideCD (2 s) costs nothing; after it, ramming costs 2 again.
+    [Theory]
+    [InlineData(4, 2)]
+    [InlineData(1, 3)]
+    public void RammingHasCooldown(int ship1, int ship2)
+    {
+        Play.Space(ship1, ship2);
+        Transform one = Play.Ship(1).transform, two = Play.Ship(2).transform;
+        foreach (float wait in new[] { 0.5f, 1.6f, 0.5f })
+        {
+            one.position = two.position;
+            Play.Seconds(wait);
+        }
+        Assert.Equal((320f, 320f), (Play.Bar(1, "hp"), Play.Bar(2, "hp")));
     }
 
     // Job 12: a heal pickup gives 2 to a hurt ship and comes back after respawnTime; a speed ring
