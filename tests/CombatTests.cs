@@ -56,8 +56,7 @@ public class CombatTests
         Play.Menu();
         dynamic[] skins = Play.Master.ships[type - 1].Select(p => (dynamic)p.GetComponent(Game.ShipTypes[type - 1])).ToArray();
         skins[2].bulletPrefab = skins[0].bulletPrefab;
-        Play.Run("0 click P1 Ship " + type + "\n0 click P2 Ship " + type + "\n0.1 click Play");
-        Play.Until(() => Play.Master.gameStartedReal, 20f);
+        Play.Launch(type, type);
         Transform one = Play.Ship(1).transform, two = Play.Ship(2).transform;
         Play.Run("0 Shoot1 1\n0 Shoot2 1\n0.02 Shoot1 0\n0.02 Shoot2 0");
         Assert.Equal(4, Bullets().Length);

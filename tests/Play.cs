@@ -27,6 +27,12 @@ static class Play
     public static void Space(int ship1, int ship2)
     {
         Menu();
+        Launch(ship1, ship2);
+    }
+
+    // From the menu: picks the ships, presses Play and runs until the ships are let go.
+    public static void Launch(int ship1, int ship2)
+    {
         Run("0 click P1 Ship " + ship1 + "\n0 click P2 Ship " + ship2 + "\n0.1 click Play");
         Until(() => Master.gameStartedReal, 20f);
     }
