@@ -15,7 +15,7 @@ public class CombatTests
         return rock;
     }
 
-    // Job 9: one bullet per gun per shot; the magazine empties and reloads a round per 0.15 s;
+    // One bullet per gun per shot; the magazine empties and reloads a round per 0.15 s;
     // bullets fly and vanish at 1000 units or on a hit.
     [Fact]
     public void ShootingUsesMagazineAndBulletsFly()
@@ -63,7 +63,7 @@ public class CombatTests
         Assert.All(Bullets(), b => Assert.Equal(Vector3.Distance(b.transform.position, one.position) < Vector3.Distance(b.transform.position, two.position) ? 10 : 11, b.gameObject.layer));
     }
 
-    // Job 11: P1 shoots P2 down; P1's number goes to whoWon and the menu comes back with one
+    // P1 shoots P2 down; P1's number goes to whoWon and the menu comes back with one
     // GameMaster, naming the winner.
     [Fact]
     public void ShootingDownWinsTheMatch()
@@ -152,7 +152,7 @@ public class CombatTests
         Assert.Equal((320f, 320f), (Play.Bar(1, "hp"), Play.Bar(2, "hp")));
     }
 
-    // Job 12: a heal pickup gives 2 to a hurt ship and comes back after respawnTime; a speed ring
+    // A heal pickup gives 2 to a hurt ship and comes back after respawnTime; a speed ring
     // adds 10 and lifts the cap for 3 s.
     [Fact]
     public void PickupsHealAndBoost()
@@ -192,7 +192,7 @@ public class CombatTests
         Assert.Equal(640f, Play.Bar(1, "hp"));
     }
 
-    // Job 13: MapGen fills the field; an asteroid loses 1 hp per bullet at most every cooldown,
+    // MapGen fills the field; an asteroid loses 1 hp per bullet at most every cooldown,
     // changes colour at half and goes at 0; the layer 17 zone clears asteroids; the figure turns.
     [Fact]
     public void AsteroidFieldReacts()

@@ -3,7 +3,7 @@ using Xunit;
 
 public class FlightTests
 {
-    // Job 8, for each ship type: launch at max speed, coast, brake, accelerate to the cap, turn,
+    // For each ship type: launch at max speed, coast, brake, accelerate to the cap, turn,
     // pitch and roll, with the FOV widening and boosters and parts moving.
     [Theory]
     [InlineData(1, 20f, 5)]
@@ -78,7 +78,7 @@ public class FlightTests
         Assert.InRange((float)ship.speed, 75f, 75.8f);
     }
 
-    // Job 10, for each ship type: type 1 warps 180 ahead with chromatic aberration, type 2 boosts
+    // For each ship type: type 1 warps 180 ahead with chromatic aberration, type 2 boosts
     // its speed and bullet speed, type 3 lays smoke that hides it from the enemy marker, type 4
     // boosts and fires lasers.
     [Theory]

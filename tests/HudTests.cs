@@ -6,7 +6,7 @@ public class HudTests
 {
     static Reticles Reticles { get { return Play.Find("Canvas").GetComponent<Reticles>(); } }
 
-    // Job 14: outside mapSize and facing over 80 degrees away, that player's warnings show and
+    // Outside mapSize and facing over 80 degrees away, that player's warnings show and
     // blink; turning back hides them.
     [Fact]
     public void EdgeWarningShowsWhileOutAndFacingAway()
@@ -33,7 +33,7 @@ public class HudTests
         Assert.False(Reticles.warningT1.activeSelf);
     }
 
-    // Job 15: crosshairs on the aim targets, the enemy marker in each player's half, bars scaled to
+    // Crosshairs on the aim targets, the enemy marker in each player's half, bars scaled to
     // the values, labels beside the reticles, the Indicador arrow on the enemy with its distance,
     // and the CamPos camera shifting with the stick.
     [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 public class MenuTests
 {
-    // Job 1: the winner label is empty at first and names P2 once P2 has won; the P1 and P2 labels
+    // The winner label is empty at first and names P2 once P2 has won; the P1 and P2 labels
     // name the chosen GameMaster prefabs and the showcases show the chosen models, bobbing.
     [Fact]
     public void MenuShowsChoicesShowcasesAndWinner()
@@ -27,7 +27,7 @@ public class MenuTests
         Assert.Equal("Winner: P2!", Play.MainMenu.winnerTxt.text);
     }
 
-    // Job 2: a ship or a skin button sets that player's choice and rebuilds the showcase.
+    // A ship or a skin button sets that player's choice and rebuilds the showcase.
     [Fact]
     public void SelectionButtonsSetChoicesAndRebuildShowcases()
     {
@@ -53,7 +53,7 @@ public class MenuTests
         Assert.Equal("Model 99-1(Clone)", Play.MainMenu.showcase1.GetChild(0).name);
     }
 
-    // Job 3: b e b o p 1 (or 2) gives that player ship 4 with skin 1.
+    // The keys b e b o p 1 (or 2) give that player ship 4 with skin 1.
     [Fact]
     public void CheatCodeGivesShipFour()
     {
@@ -76,7 +76,7 @@ public class MenuTests
         Assert.Equal(1, Play.Master.playerShip1);
     }
 
-    // Job 4: Play fades the camera to black, changes the snapshots and loads "Space" 1 s later.
+    // Play fades the camera to black, changes the snapshots and loads "Space" 1 s later.
     [Fact]
     public void PlayFadesAndLoadsSpace()
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 public class SpaceTests
 {
-    // Job 5: Invert1 and Invert2 toggle invertY once per 0.2 s, and the ship's pitch reverses.
+    // Invert1 and Invert2 toggle invertY once per 0.2 s, and the ship's pitch reverses.
     [Fact]
     public void InvertYReversesPitch()
     {
@@ -23,7 +23,7 @@ public class SpaceTests
         Assert.True(((Transform)ship.transform).forward.y - y < -0.1f);
     }
 
-    // Job 6: once P2 has spawned the transition loop ends, "CR" blinks six times, C3 C2 C1 show in
+    // Once P2 has spawned the transition loop ends, "CR" blinks six times, C3 C2 C1 show in
     // turn, and with the 1 the music starts and the game really starts.
     [Fact]
     public void IntroCountsDownThenStartsTheGame()
@@ -53,7 +53,7 @@ public class SpaceTests
         Assert.Equal(master.music1, master.audio.clip);
     }
 
-    // Job 7: each spawn point makes its player's prefab and sets that controller's playerIndex;
+    // Each spawn point makes its player's prefab and sets that controller's playerIndex;
     // the ship takes its layer, tag and camera tag, and P2's camera the bottom half.
     [Fact]
     public void SpawnPointsMakeTheChosenShips()
@@ -69,7 +69,7 @@ public class SpaceTests
         Assert.Equal(new Rect(0f, 0f, 1f, 0.5f), two.aimCam.rect);
     }
 
-    // Job 16: HideOnRuntime hides its object, SimpleTarget goes on a trigger contact and the
+    // HideOnRuntime hides its object, SimpleTarget goes on a trigger contact and the
     // CamScript camera follows its target.
     [Fact]
     public void DecorationHidesTargetGoesCameraFollows()
