@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class Bala : MonoBehaviour
 {
-    private Vector3 starPos;
+    private Vector3 startPos;
     public float speed = 100.0f;
     private float dist = 1000.0f;
     // Use this for initialization
     void Start()
     {
-        starPos = transform.position;
+        startPos = transform.position;
     }
 
     void FixedUpdate()
@@ -16,7 +16,7 @@ public class Bala : MonoBehaviour
         // Moves along local up at speed units per second, and is removed once it is dist (1000)
         // from where it spawned.
         transform.position += transform.up * speed * Time.deltaTime;
-        if (Vector3.Distance (starPos, transform.position) >= dist)
+        if (Vector3.Distance (startPos, transform.position) >= dist)
         {
             Destroy(gameObject);
         }

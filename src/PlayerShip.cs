@@ -699,14 +699,14 @@ public class PlayerShip : MonoBehaviour
         Vector3 hudPosE = aimCam.WorldToScreenPoint(enemy.position);
 
         //Centered HUD
-        float rad01 = ((Screen.width - (Screen.width - hudPos1.x)) - (crosshair1.width / 2));
-        float rad03 = ((Screen.width - (Screen.width - hudPos3.x)) - (crosshair3.width / 2));
-        float rad04 = ((Screen.width - (Screen.width - hudPosE.x)) - (crosshairEnemy.width / 2));
+        float guiX1 = ((Screen.width - (Screen.width - hudPos1.x)) - (crosshair1.width / 2));
+        float guiX3 = ((Screen.width - (Screen.width - hudPos3.x)) - (crosshair3.width / 2));
+        float guiEnemyX = ((Screen.width - (Screen.width - hudPosE.x)) - (crosshairEnemy.width / 2));
         // GUI y grows downward while screen points grow upward, so y is flipped against
         // Screen.height.
-        float rad11 = (Screen.height - (hudPos1.y)) - (crosshair1.height / 2);
-        float rad13 = (Screen.height - (hudPos3.y)) - (crosshair3.height / 2);
-        float rad14 = (Screen.height - (hudPosE.y)) - (crosshairEnemy.height / 2);
+        float guiY1 = (Screen.height - (hudPos1.y)) - (crosshair1.height / 2);
+        float guiY3 = (Screen.height - (hudPos3.y)) - (crosshair3.height / 2);
+        float guiEnemyY = (Screen.height - (hudPosE.y)) - (crosshairEnemy.height / 2);
 
         // ENEMY ON SIGHT
         Vector3 enemyDir = enemy.position - aimCam.transform.position;
@@ -716,33 +716,33 @@ public class PlayerShip : MonoBehaviour
         {
             // Each player sees the enemy marker only within their own screen half: top for player
             // 1, bottom for player 2.
-            if (playerIndex == 1 && rad14 < (Screen.height/2 - crosshairEnemy.height / 2))
+            if (playerIndex == 1 && guiEnemyY < (Screen.height/2 - crosshairEnemy.height / 2))
             {
                 // A ship choice of 3 in GameMaster hides that opponent from the marker while its
                 // smoke special is active.
                 if(gameMaster.playerShip2 != 3)
                 {
-                    GUI.DrawTexture(new Rect(rad04, rad14, crosshairEnemy.width, crosshairEnemy.height), crosshairEnemy);
+                    GUI.DrawTexture(new Rect(guiEnemyX, guiEnemyY, crosshairEnemy.width, crosshairEnemy.height), crosshairEnemy);
                 }
                 else if(!enemy.GetComponent<PlayerShip>().specialUsed)
                 {
-                    GUI.DrawTexture(new Rect(rad04, rad14, crosshairEnemy.width, crosshairEnemy.height), crosshairEnemy);
+                    GUI.DrawTexture(new Rect(guiEnemyX, guiEnemyY, crosshairEnemy.width, crosshairEnemy.height), crosshairEnemy);
                 }
             }
-            if (playerIndex == 2 && rad14 > (Screen.height / 2 - crosshairEnemy.height / 2))
+            if (playerIndex == 2 && guiEnemyY > (Screen.height / 2 - crosshairEnemy.height / 2))
             {
                 if (gameMaster.playerShip1 != 3)
                 {
-                    GUI.DrawTexture(new Rect(rad04, rad14, crosshairEnemy.width, crosshairEnemy.height), crosshairEnemy);
+                    GUI.DrawTexture(new Rect(guiEnemyX, guiEnemyY, crosshairEnemy.width, crosshairEnemy.height), crosshairEnemy);
                 }
                 else if (!enemy.GetComponent<PlayerShip>().specialUsed)
                 {
-                    GUI.DrawTexture(new Rect(rad04, rad14, crosshairEnemy.width, crosshairEnemy.height), crosshairEnemy);
+                    GUI.DrawTexture(new Rect(guiEnemyX, guiEnemyY, crosshairEnemy.width, crosshairEnemy.height), crosshairEnemy);
                 }
             }
         }
-        GUI.DrawTexture(new Rect(rad03,rad13, crosshair3.width, crosshair3.height), crosshair3);
-        GUI.DrawTexture(new Rect(rad01, rad11, crosshair1.width, crosshair1.height), crosshair1);
+        GUI.DrawTexture(new Rect(guiX3,guiY3, crosshair3.width, crosshair3.height), crosshair3);
+        GUI.DrawTexture(new Rect(guiX1, guiY1, crosshair1.width, crosshair1.height), crosshair1);
 
         // BARS
         if(playerIndex == 1)

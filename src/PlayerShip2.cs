@@ -606,9 +606,9 @@ public class PlayerShip2 : MonoBehaviour
 
     IEnumerator Shoot()
     {
-        for (int file = 0; file < guns.Length; file++)
+        for (int i = 0; i < guns.Length; i++)
         {
-            Instantiate(bulletPrefab, guns[file].position, guns[file].rotation).layer = bulletLayer;
+            Instantiate(bulletPrefab, guns[i].position, guns[i].rotation).layer = bulletLayer;
         }
         // One trigger pull spawns a bullet from every gun but uses one round; the next shot waits
         // 0.08 s.
