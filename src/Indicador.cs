@@ -22,12 +22,8 @@ public class Indicador : MonoBehaviour {
 		// Points this marker at the opponent every physics step.
 		transform.LookAt(player.GetComponent<ShipController>().enemy.transform);
 
-		string distValue = dist.GetComponent<Text>().text;
-		
 		// Rounded whole metres, e.g. 123.6 shows "124m".
-		distValue = Mathf.Round((Vector3.Distance(player.transform.position,player.GetComponent<ShipController>().enemy.position))) + "m";
-		
-		dist.GetComponent<Text>().text = distValue;
+		dist.text = Mathf.Round((Vector3.Distance(player.transform.position,player.GetComponent<ShipController>().enemy.position))) + "m";
 
 		
 		// Places the label 100 pixels left of the marker's screen point.

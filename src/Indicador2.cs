@@ -28,10 +28,8 @@ public class Indicador2 : MonoBehaviour {
 	
 	void FixedUpdate () {
         transform.LookAt(player.GetComponent<PlayerShipController>().enemy.transform);
-        string _dis = dist.GetComponent<Text>().text;
         // Rounded to whole metres, so 12.6 shows as "13m".
-        _dis = Mathf.Round(Vector3.Distance(player.transform.position, player.GetComponent<PlayerShipController>().enemy.position)) + "m";
-        dist.GetComponent<Text>().text = _dis;
-        dist.transform.position = cam.GetComponent<Camera>().WorldToScreenPoint(transform.position) + distPos;
+        dist.text = Mathf.Round(Vector3.Distance(player.transform.position, player.GetComponent<PlayerShipController>().enemy.position)) + "m";
+        dist.transform.position = cam.WorldToScreenPoint(transform.position) + distPos;
     }
 }

@@ -32,11 +32,8 @@ public class Indicador3 : MonoBehaviour
         transform.LookAt(player.GetComponent<PlayerShip>().enemy.transform);
 
         // Enemy distance text
-        string result = dist.GetComponent<Text>().text;
-        // The value read on the line above is discarded; the text is rebuilt from the rounded
-        // distance, such as "243m".
-        result = Mathf.Round(Vector3.Distance(player.transform.position, player.GetComponent<PlayerShip>().enemy.position)) + "m";
-        dist.GetComponent<Text>().text = result;
+        // The rounded distance, such as "243m".
+        dist.text = Mathf.Round(Vector3.Distance(player.transform.position, player.GetComponent<PlayerShip>().enemy.position)) + "m";
         // The label sits 100 pixels to the left of the marker's screen point.
         dist.transform.position = cam.WorldToScreenPoint(transform.position) + distPos;
     }

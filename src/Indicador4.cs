@@ -31,10 +31,8 @@ public class Indicador4 : MonoBehaviour
     private void FixedUpdate()
     {
         transform.LookAt(player.GetComponent<PlayerShip2>().enemy.transform);
-        string distT = dist.GetComponent<Text>().text;
         // Whole metres: a distance of 152.6 displays as "153m".
-        distT = Mathf.Round(Vector3.Distance(player.transform.position, player.GetComponent<PlayerShip2>().enemy.position)) + "m";
-        dist.GetComponent<Text>().text = distT;
+        dist.text = Mathf.Round(Vector3.Distance(player.transform.position, player.GetComponent<PlayerShip2>().enemy.position)) + "m";
         // The label sits 100 pixels to the left of the arrow's screen position.
         dist.transform.position = cam.WorldToScreenPoint(transform.position) + distPos;
     }

@@ -44,25 +44,21 @@ public class MainMenu : MonoBehaviour
         ships = new GameObject[][]{ ship1, ship2, ship3, ship99 };
         gameMaster = GameObject.Find("GameMaster").GetComponent<GameMaster>();
         // whoWon is carried over from the last match. 0 clears the label.
-        string t1 = winnerTxt.GetComponent<Text>().text;
         if (gameMaster.whoWon != 0)
         {
-            t1 = "Winner: P" + gameMaster.whoWon + "!";
+            winnerTxt.text = "Winner: P" + gameMaster.whoWon + "!";
 
         }
         else
         {
-            t1 = string.Empty;
+            winnerTxt.text = string.Empty;
         }
 
-        winnerTxt.GetComponent<Text>().text = t1;
-
-        Button btn = playBtn.GetComponent<Button>();
-        btn.onClick.AddListener(PlayGame);
+        playBtn.onClick.AddListener(PlayGame);
 
         // Selections are 1-based, so ship 2 with skin 3 is ships[1][2].
-        show1 = Instantiate(ships[gameMaster.playerShip1 - 1][gameMaster.playerSkin1 - 1], showcase1.transform.position, showcase1.transform.rotation, showcase1.transform) as GameObject;
-        show2 = Instantiate(ships[gameMaster.playerShip2 - 1][gameMaster.playerSkin2 - 1], showcase2.transform.position, showcase2.transform.rotation, showcase2.transform) as GameObject;
+        show1 = Instantiate(ships[gameMaster.playerShip1 - 1][gameMaster.playerSkin1 - 1], showcase1.transform.position, showcase1.transform.rotation, showcase1.transform);
+        show2 = Instantiate(ships[gameMaster.playerShip2 - 1][gameMaster.playerSkin2 - 1], showcase2.transform.position, showcase2.transform.rotation, showcase2.transform);
         // Base heights for the bobbing applied in Update.
         originalY1 = show1.transform.position.y;
         originalY2 = show2.transform.position.y;
@@ -126,14 +122,10 @@ public class MainMenu : MonoBehaviour
 
     void FixedUpdate()
     {
-        string t1 = player1txt.GetComponent<Text>().text;
         // Labels show the name of the GameMaster prefab, not of the showcase model.
-        t1 = gameMaster.ships[gameMaster.playerShip1 - 1][gameMaster.playerSkin1 - 1].transform.name;
-        player1txt.GetComponent<Text>().text = t1;
+        player1txt.text = gameMaster.ships[gameMaster.playerShip1 - 1][gameMaster.playerSkin1 - 1].transform.name;
 
-        string t2 = player2txt.GetComponent<Text>().text;
-        t2 = gameMaster.ships[gameMaster.playerShip2 - 1][gameMaster.playerSkin2 - 1].transform.name;
-        player2txt.GetComponent<Text>().text = t2;
+        player2txt.text = gameMaster.ships[gameMaster.playerShip2 - 1][gameMaster.playerSkin2 - 1].transform.name;
         
     }
 
@@ -164,12 +156,12 @@ public class MainMenu : MonoBehaviour
         // Assumes the showcase's only child is the current model. The new model keeps the original
         // bobbing height.
         Destroy(showcase1.gameObject.transform.GetChild(0).gameObject);
-        show1 = Instantiate(ships[gameMaster.playerShip1 - 1][gameMaster.playerSkin1 - 1], showcase1.transform.position, showcase1.transform.rotation, showcase1.transform) as GameObject;
+        show1 = Instantiate(ships[gameMaster.playerShip1 - 1][gameMaster.playerSkin1 - 1], showcase1.transform.position, showcase1.transform.rotation, showcase1.transform);
     }
 
     public void RegenShowcase2()
     {
         Destroy(showcase2.gameObject.transform.GetChild(0).gameObject);
-        show2 = Instantiate(ships[gameMaster.playerShip2 - 1][gameMaster.playerSkin2 - 1], showcase2.transform.position, showcase2.transform.rotation, showcase2.transform) as GameObject;
+        show2 = Instantiate(ships[gameMaster.playerShip2 - 1][gameMaster.playerSkin2 - 1], showcase2.transform.position, showcase2.transform.rotation, showcase2.transform);
     }
 }

@@ -700,30 +700,23 @@ public class PlayerShip2 : MonoBehaviour
 
     private void OnGUI()
     {
-        Vector3 pos0 = aimCam.WorldToScreenPoint(aimTarget0.position);
         Vector3 pos1 = aimCam.WorldToScreenPoint(aimTarget1.position);
-        Vector3 pos2 = aimCam.WorldToScreenPoint(aimTarget2.position);
         Vector3 pos3 = aimCam.WorldToScreenPoint(aimTarget3.position);
         // Screen space has y up while GUI space has y down, hence Screen.height minus y; the x
         // expression reduces to pos.x. Each texture is centred by half its size.
         Vector3 posEnemy = aimCam.WorldToScreenPoint(enemy.position);
 
-        float posX0 = (Screen.width - (Screen.width - pos0.x)) - crosshair0.width / 2;
         float posX1 = (Screen.width - (Screen.width - pos1.x)) - crosshair1.width / 2;
-        float posX2 = (Screen.width - (Screen.width - pos2.x)) - crosshair2.width / 2;
         float posX3 = (Screen.width - (Screen.width - pos3.x)) - crosshair3.width / 2;
         float posXEnemy = (Screen.width - (Screen.width - posEnemy.x)) - crosshairEnemy.width / 2;
 
-        float posY0 = (Screen.height - pos0.y) - crosshair0.height / 2;
         float posY1 = (Screen.height - pos1.y) - crosshair1.height / 2;
-        float posY2 = (Screen.height - pos2.y) - crosshair2.height / 2;
         float posY3 = (Screen.height - pos3.y) - crosshair3.height / 2;
         float posYEnemy = (Screen.height - posEnemy.y) - crosshairEnemy.height / 2;
         
         //Set angle from aimcam to enemy
         Vector3 dir = enemy.position - aimCam.transform.position;
         float angleE = Vector3.Angle(dir, aimCam.transform.forward);
-        Vector3 enemyDir = enemy.position - transform.position;
 
         //Set enemy reticle
         if (angleE < 60)

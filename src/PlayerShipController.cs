@@ -760,32 +760,24 @@ public class PlayerShipController : MonoBehaviour
 	// Funció OnGUI() -> Afegeix texts per pantalla
 	private void OnGUI()
 	{
-		Vector3 aim0 = aimCam.WorldToScreenPoint(aimTarget0.position);
 		Vector3 aim1 = aimCam.WorldToScreenPoint(aimTarget1.position);
-		Vector3 aim2 = aimCam.WorldToScreenPoint(aimTarget2.position);
 		Vector3 aim3 = aimCam.WorldToScreenPoint(aimTarget3.position);
 		Vector3 aimEnemy = aimCam.WorldToScreenPoint(enemy.position);
 
 		// The Screen.width terms cancel out, leaving the projected x minus half the texture width
 		// so the texture is centred.
-		float guiX0 = (Screen.width - (Screen.width - aim0.x)) - (crosshair0.width / 2);
 		float guiX1 = (Screen.width - (Screen.width - aim1.x)) - (crosshair1.width / 2);
-		float guiX2 = (Screen.width - (Screen.width - aim2.x)) - (crosshair2.width / 2);
 		float guiX3 = (Screen.width - (Screen.width - aim3.x)) - (crosshair3.width / 2);
 		float guiEnemyX = (Screen.width - (Screen.width - aimEnemy.x)) - (crosshairEnemy.width / 2);
 
 		// GUI coordinates start at the top left, while WorldToScreenPoint y starts at the bottom,
 		// hence the flip.
-		float guiY0 = Screen.height - aim0.y - (crosshair0.height / 2);
 		float guiY1 = Screen.height - aim1.y - (crosshair1.height / 2);
-		float guiY2 = Screen.height - aim2.y - (crosshair2.height / 2);
 		float guiY3 = Screen.height - aim3.y - (crosshair3.height / 2);
 		float guiEnemyY = Screen.height - aimEnemy.y - (crosshairEnemy.height / 2);
 
 		Vector3 aimDir = enemy.position - aimCam.transform.position;   // Target position - Camera position
 		float angle = Vector3.Angle(aimDir, aimCam.transform.forward);              // angle between direction and forward axis
-
-		Vector3 enemyDir = enemy.position - transform.position;	// Posicio de l'enemic - Posicio del jugador
 
 		// The enemy marker is drawn only within 60 degrees of the camera's forward axis and only
 		// inside this player's half of the screen.
