@@ -45,7 +45,7 @@ public class HudTests
         Camera cam = one.aimCam;
         Vector3 aim = cam.WorldToScreenPoint(((Transform)one.aimTarget1).position);
         Draw cross = Assert.Single(Host.Draws, d => d.owner == one && d.texture == one.crosshair1);
-        Assert.Equal((aim.x - 16f, 1080f - aim.y - 16f), (cross.rect.x, cross.rect.y));
+        Assert.Equal((aim.x - 16f, Screen.height - aim.y - 16f), (cross.rect.x, cross.rect.y));
         Assert.Contains(Host.Draws, d => d.owner == one && d.texture == one.crosshair3);
         Draw marker1 = Assert.Single(Host.Draws, d => d.owner == one && d.texture == one.crosshairEnemy);
         Draw marker2 = Assert.Single(Host.Draws, d => d.owner == two && d.texture == two.crosshairEnemy);

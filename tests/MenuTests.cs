@@ -86,7 +86,7 @@ public class MenuTests
         Draw fade = Assert.Single(Host.Draws, d => d.owner is CameraFading);
         Assert.Equal((0f, 0f, 0f), (fade.color.r, fade.color.g, fade.color.b));
         Assert.InRange(fade.color.a, 0.2f, 0.3f);
-        Assert.Equal(1920f, fade.rect.width);
+        Assert.Equal(Screen.width, fade.rect.width);
         Assert.Equal("MidFade", Game.mixer.activeSnapshot.name);
         Assert.Equal("menu", SceneManager.GetActiveScene().name);
         Play.Seconds(0.5f);
